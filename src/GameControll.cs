@@ -60,6 +60,9 @@ public class GameControll : MonoBehaviour {
 		// Round time grows with floor count, e.g. 5 floors gives (7 + 5) * 4.5 = 54 seconds.
 		timer = (7 + SpawnControll.Instance.floors.Count) * 4.5f;
 		curMoney = 0;
+		// The lift starts at rest, however the last level ended.
+		Stop();
+		speed = 0;
 		// Target money, e.g. 5 floors gives 120. At 20 per delivery that is 6 passengers.
 		nideMoney = 70 + 10 * SpawnControll.Instance.floors.Count;
 		gameMoney.text = curMoney.ToString() + " / " + nideMoney.ToString();

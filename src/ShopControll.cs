@@ -141,7 +141,7 @@ public class ShopControll : MonoBehaviour {
 	}
 
 	public void StartLvl (int i) {
-        LANRIDORFlurry.Instance.pSetEventKeyVal("Play Level", (level + 1).ToString());
+        LANRIDORFlurry.Instance.pSetEventKeyVal("Play Level", (i + 1).ToString());
         lose = false;
 		win = false;
         GMenu.Instance.BClick();

@@ -43,7 +43,7 @@ public class LevelTests : Play {
 		StartLevel(1);
 		Run("Game Up", "wait 1");
 		Assert.InRange(GameControll.Instance.speed, 7, 7.2f);
-		Assert.NotEqual(Quaternion.identity.z, Find("Wheel0").transform.rotation.z);
+		Assert.NotEqual(0, Find("Wheel0").transform.rotation.z);
 		Run("Game Stop", "wait 3");
 		Assert.Equal(7.5f, LiftY());
 		Assert.InRange(Find("Main Camera").transform.position.y, 7.3f, 7.5f);

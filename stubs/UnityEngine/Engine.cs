@@ -232,7 +232,7 @@ namespace UnityEngine {
 			r.done |= !more;
 			r.frame = frame;
 			r.real = r.routine.Current is WaitForSecondsRealtime;
-			r.until = r.real ? realtime + ((WaitForSecondsRealtime)r.routine.Current).seconds : time + ((r.routine.Current as WaitForSeconds)?.seconds ?? 0);
+			r.until = (r.real ? realtime : time) + ((r.routine.Current as WaitForSeconds)?.seconds ?? 0);
 		}
 
 		internal class Routine {

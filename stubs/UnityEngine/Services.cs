@@ -74,11 +74,11 @@ namespace UnityEngine {
 		}
 	}
 
-	public class WaitForSecondsRealtime {
-		internal float seconds;
-
-		public WaitForSecondsRealtime (float seconds) {
-			this.seconds = seconds;
+	/// <summary>
+	/// Waits in real time, whatever Time.timeScale is.
+	/// </summary>
+	public class WaitForSecondsRealtime : WaitForSeconds {
+		public WaitForSecondsRealtime (float seconds) : base(seconds) {
 		}
 	}
 

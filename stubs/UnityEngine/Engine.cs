@@ -51,10 +51,8 @@ namespace UnityEngine {
 			}
 			Triggers();
 			Send("Update");
-			foreach (Routine r in routines.ToList().Where(r => !r.done && r.frame < frame && (r.real ? realtime : time) >= r.until)) {
-				if (r.owner.gameObject.activeInHierarchy) {
-					Step(r);
-				}
+			foreach (Routine r in routines.ToList().Where(r => !r.done && r.frame < frame && (r.real ? realtime : time) >= r.until && r.owner.gameObject.activeInHierarchy)) {
+				Step(r);
 			}
 			routines.RemoveAll(r => r.done || !r.owner.gameObject.activeInHierarchy);
 			Send("LateUpdate");
@@ -121,7 +119,9 @@ namespace UnityEngine {
 
 		static GameObject Clone (GameObject original, Dictionary<object, object> map) {
 			GameObject copy = new GameObject(original.name) { tag = original.tag };
-			copy.SetActive(original.activeSelf);
+			if (!original.activeSelf) {
+				copy.SetActive(false);
+			}
 			map[original] = copy;
 			map[original.transform] = copy.transform;
 			foreach (Component c in original.components.Skip(1)) {

@@ -98,7 +98,7 @@ public class GameControll : MonoBehaviour {
 			if (longCam == true) {
 				// The camera follows the lift only between the start view and the top element, so
 				// it never scrolls past either end.
-				if (lift != null && lift.transform.position.y > 6.5f && lift.transform.position.y < SpawnControll.Instance.curElement.transform.position.y) {
+				if (lift != null && lift.transform.position.y > 6 && lift.transform.position.y < SpawnControll.Instance.curElement.transform.position.y) {
 					cam.transform.position = new Vector3(-3.55f, lift.transform.position.y, -10);
 				}
 			} else {
@@ -145,7 +145,7 @@ public class GameControll : MonoBehaviour {
 	public void GetLevelMoney(GameObject obj) {
 		curMoney += 20;
 		gameMoney.text = curMoney.ToString() + " / " + nideMoney.ToString();
-		if (curMoney >= nideMoney) {
+		if (game && curMoney >= nideMoney) {
 			ShopControll.Instance.StartCoroutine("Win", curMoney);
 			game = false;
 		}

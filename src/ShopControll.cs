@@ -106,9 +106,9 @@ public class ShopControll : MonoBehaviour {
 		ScrollUp();
 	}
 	void ScrollUp() {
-		// Steps by 0.1 until reaching allLevel / 47, then steps back once unless near the end.
-		// E.g. allLevel 10 goes 0.3, then 0.2.
-		if(scroll.value < allLevel / 47f) {
+		// Steps by 0.1 until reaching allLevel / 47 or the end at 1, then steps back once unless
+		// near the end. E.g. allLevel 10 goes 0.3, then 0.2.
+		if(scroll.value < allLevel / 47f && scroll.value < 1) {
 			scroll.value += 0.1f;
 			ScrollUp();
 		} else if (allLevel / 47f < 0.9f){

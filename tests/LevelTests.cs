@@ -83,6 +83,13 @@ public class LevelTests : Play {
 		Assert.Equal((earned, 1), (PlayerPrefs.GetInt("money", 0), PlayerPrefs.GetInt("level", 0)));
 		Run("Shop NextLevel", "wait 0.1");
 		Assert.Equal("0 / 100", Shown("Score"));
+		// Two riders pay at one stop as the target is reached: one win, paid once.
+		GameControll.Instance.curMoney = 80;
+		GameControll.Instance.GetLevelMoney(Find("Lift"));
+		GameControll.Instance.GetLevelMoney(Find("Lift"));
+		Run("wait 3");
+		Assert.Equal(earned + 100 + "", Shown("Total"));
+		Assert.Equal(earned + 100, PlayerPrefs.GetInt("money", 0));
 	}
 
 	[Fact]
@@ -100,6 +107,11 @@ public class LevelTests : Play {
 		Run("Game Restart", "Shop RestartLevel", "wait 42");
 		Assert.Equal("TIME IS UP!", Shown("Result"));
 		Assert.Equal("lose", Shown("Fin"));
+		// A rider paying after time is up reaches the target too late to win.
+		GameControll.Instance.curMoney = 80;
+		GameControll.Instance.GetLevelMoney(Find("Lift"));
+		Run("wait 1");
+		Assert.Equal(0, PlayerPrefs.GetInt("level", 0));
 	}
 
 	[Fact]

@@ -70,6 +70,9 @@ public class ShopTests : Play {
 		Run("Shop LevelBack", "wait 0.1");
 		Assert.Null(Find("Levels"));
 		Assert.NotNull(Find("Upgrades"));
+		PlayerPrefs.SetInt("level", 48);
+		Run("GMenu Replay", "wait 0.1", "Shop ShopNext", "wait 0.1");
+		Assert.Equal(1f, Find("Scroll").GetComponent<Scrollbar>().value, 3);
 	}
 
 	[Fact]

@@ -8,10 +8,9 @@ public class FloorControll : MonoBehaviour {
 	private int min,max;
 	public int number;
 	void Start () {
-		float maxLevel = ShopControll.Instance.level;
 		// Level 24 gives lev 0.5, so min 6 and max 14; Random.Range excludes max, picking sprites
 		// 6 to 13.
-		float lev = maxLevel / 48;
+		float lev = ShopControll.Instance.level / 48f;
 		min = (int)(20 * lev - 4);
 		if(min < 0)
 			min = 0;

@@ -34,7 +34,7 @@ public class LiftControll : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D col) {
-		if (col.gameObject.gameObject.tag == "ground") {
+		if (col.gameObject.tag == "ground") {
 			AudioControll.Instance.SoundPlay(0);
 			lift.sprite = crachSprite;
 			CamJoltBihavior.instance.Jolt(true);

@@ -149,10 +149,9 @@ public class ShopControll : MonoBehaviour {
 		// Resets time scale in case an earlier screen changed it.
 		Time.timeScale = 1;
 		level = i;
-		GameObject game = (GameObject)Instantiate(levelPrefab, new Vector2(0, 0), transform.rotation);
-		curLevel = game;
+		curLevel = Instantiate(levelPrefab, new Vector2(0, 0), transform.rotation);
 		// The level index sets how many floors are generated.
-		game.GetComponent<SpawnControll>().count = level;
+		curLevel.GetComponent<SpawnControll>().count = level;
 		GameControll.Instance.level = level;
 		panel[0].SetActive(false);
 		panel[1].SetActive(true);

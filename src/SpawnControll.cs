@@ -23,7 +23,7 @@ public class SpawnControll : MonoBehaviour {
 	void Start () {
 		// GameControll.StartGame runs last because it reads floors.Count.
 		Instance = this;
-		lift = GameObject.FindGameObjectWithTag("lift").gameObject;
+		lift = GameObject.FindGameObjectWithTag("lift");
 		strelka[0] = GameObject.FindGameObjectWithTag("strelka").transform.GetChild(0).gameObject;
 		strelka[1] = GameObject.FindGameObjectWithTag("strelka").transform.GetChild(1).gameObject;
 		AddElements();
@@ -42,7 +42,7 @@ public class SpawnControll : MonoBehaviour {
 		if(count > 0) {
 			// Adds count floors, each 7.5 above the last. With count 0 only the end element is
 			// placed.
-			GameObject obj = (GameObject)Instantiate(locElements, new Vector2(curElement.transform.position.x, curElement.transform.position.y + 7.5f), transform.rotation);
+			GameObject obj = Instantiate(locElements, new Vector2(curElement.transform.position.x, curElement.transform.position.y + 7.5f), transform.rotation);
 			floors.Add(obj);
 			obj.transform.parent = gameObject.transform;
 			curElement = obj;
@@ -79,7 +79,7 @@ public class SpawnControll : MonoBehaviour {
 			spawnPlayerTimer = 4;
 			// The integer overload excludes max, so indices run up to 16.
 			int randPlayer = Random.Range(min, max);
-			GameObject obj = (GameObject)Instantiate(playerPrefab[randPlayer], new Vector2(floors[rand].transform.position.x + 5, floors[rand].transform.position.y - 1.3f), playerPrefab[randPlayer].transform.rotation);		
+			GameObject obj = Instantiate(playerPrefab[randPlayer], new Vector2(floors[rand].transform.position.x + 5, floors[rand].transform.position.y - 1.3f), playerPrefab[randPlayer].transform.rotation);		
 			obj.transform.parent = floors[rand].transform;
 			floors[rand].GetComponent<FloorControll>().AddList(obj);
 			obj.GetComponent<PlayerControll>().MoveStart();

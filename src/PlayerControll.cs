@@ -17,7 +17,7 @@ public class PlayerControll : MonoBehaviour {
 
 	float wt;
 	public float waitTimer;
-	int i = 6;
+	int colorStep = 6;
 
 	public Color32[] waitColor;
 
@@ -49,11 +49,11 @@ public class PlayerControll : MonoBehaviour {
 		if (waitBool) {
 			waitTimer -= Time.deltaTime;
 			float t = waitTimer / wt;
-			// i starts at 6, so the colour steps down as the remaining share passes 0.9, 0.75, …
-			// 0.15. waitColor needs at least 6 entries.
-			if(t <= 0.15f * i && i > 0) {
-				i--;
-				nideFloor.GetComponent<SpriteRenderer>().color = waitColor[i];
+			// colorStep starts at 6, so the colour steps down as the remaining share passes 0.9,
+			// 0.75, … 0.15. waitColor needs at least 6 entries.
+			if(t <= 0.15f * colorStep && colorStep > 0) {
+				colorStep--;
+				nideFloor.GetComponent<SpriteRenderer>().color = waitColor[colorStep];
 			}
 			if(waitTimer <= 0) {
 				Back();
@@ -172,9 +172,9 @@ public class PlayerControll : MonoBehaviour {
 	void NideFloor() {
 		// Floors are 7.5 apart, matching SpawnControll's spacing. Retries until the destination
 		// differs from the current floor, so at least two floors are required.
-		int lIft = Mathf.RoundToInt(transform.position.y / 7.5f);
+		int floor = Mathf.RoundToInt(transform.position.y / 7.5f);
 		nide = Random.Range(0, SpawnControll.Instance.floors.Count);
-				if (lIft != nide) {
+				if (floor != nide) {
 					nideFloor.transform.GetChild(0).gameObject.GetComponent<TextMesh>().text = (nide + 1).ToString();
 				} else {
 					NideFloor();
